@@ -148,9 +148,8 @@ namespace MosaicGen
                     // The list box is rebuilt from Available in the same order, so the selected
                     // index indexes Available directly.
                     int pos = SamplesListBox.SelectedIndex;
-                    // The same Available instance is stored, not a clone, unlike StandartLoad
-                    // which clones each tile.
-                    mR = msW.Available[pos];
+                    // A clone, as in StandartLoad, so rotating the cell does not turn the sample.
+                    mR = (Msquare)msW.Available[pos].Clone();
 
 
                     msW[((Tuple<int, int>)(((Rectangle)sender)).Tag).Item1

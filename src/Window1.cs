@@ -111,9 +111,9 @@ namespace MosaicGen
 
                     // Design pro vykreslení uložené bitmapy
                     Rect bounds = VisualTreeHelper.GetDescendantBounds(NewSquearePicture);
-                    // The image control is rendered at 72 dpi, the size of its visual bounds, and
+                    // The image control is rendered at 96 dpi, the size of its visual bounds, and
                     // encoded as BMP despite the variable name.
-                    RenderTargetBitmap bmp = new RenderTargetBitmap((int)bounds.Width, (int)bounds.Height, 72, 72, PixelFormats.Pbgra32);
+                    RenderTargetBitmap bmp = new RenderTargetBitmap((int)bounds.Width, (int)bounds.Height, 96, 96, PixelFormats.Pbgra32);
                     bmp.Render(NewSquearePicture);
 
                     BitmapEncoder pngEncoder = new BmpBitmapEncoder();
@@ -206,7 +206,7 @@ namespace MosaicGen
 
         private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            HelpWindow hw = new HelpWindow("This windows is for creating new samples/images./nJust find and image !must be squeared! and best is 64x64, upload by Load Image button and than choose name and its sides./n Sides/edges work, that same numbers fit together (you can control with list of created samples)./n It is better to have it sied symetric, becaufe if it is not, the mosaic won't fit./n If you load you own you can 'destroy' the automatic mosaic generator by giving bad number to not fit side/edge. At the and press save button which saved permanently you new sample to folder with others.n/ 0 is univerzal number anf fit with everyone so be careful./n Shorcuts:/n F1 - help, Ctrl+S -save, Ctrl+Q quit/close, Ctrl+N new sample");
+            HelpWindow hw = new HelpWindow("This windows is for creating new samples/images./nJust find and image !must be squeared! and best is 64x64, upload by Load Image button and than choose name and its sides./n Sides/edges work, that same numbers fit together (you can control with list of created samples)./n It is better to have it sied symetric, becaufe if it is not, the mosaic won't fit./n If you load you own you can 'destroy' the automatic mosaic generator by giving bad number to not fit side/edge. At the and press save button which saved permanently you new sample to folder with others./n 0 is univerzal number anf fit with everyone so be careful./n Shorcuts:/n F1 - help, Ctrl+S -save, Ctrl+Q quit/close, Ctrl+N new sample");
             hw.ShowDialog();
         }
     }
