@@ -52,11 +52,14 @@ namespace MosaicGen
                     // Each bitmap needs a text file of the same base name holding
                     // name;up;down;left;right.
                     ms = System.IO.Path.ChangeExtension(s, ".txt");
-                    bp = new Bitmap(s);
-                    data = File.ReadAllText(ms).Split(';');
-                    // The picture is taken from the data before the edges are read, so the order
-                    // in the file must stay name, up, down, left, right.
-                    m = new Msquare(bp, data[0], Convert.ToInt32(data[1]), Convert.ToInt32(data[2]), Convert.ToInt32(data[3]), Convert.ToInt32(data[4]));
+                    // Msquare copies the picture, so the file is released once it is read.
+                    using (bp = new Bitmap(s))
+                    {
+                        data = File.ReadAllText(ms).Split(';');
+                        // The picture is taken from the data before the edges are read, so the order
+                        // in the file must stay name, up, down, left, right.
+                        m = new Msquare(bp, data[0], Convert.ToInt32(data[1]), Convert.ToInt32(data[2]), Convert.ToInt32(data[3]), Convert.ToInt32(data[4]));
+                    }
                     squares.Add(m);
                 }
                 catch (Exception)

@@ -43,10 +43,7 @@ namespace MosaicGen
             foreach (Msquare item in squareType)
             {
                 Image image = new System.Windows.Controls.Image();
-                // GetHbitmap creates a GDI bitmap handle per call; it is passed straight in and
-                // never deleted here.
-                image.Source = Imaging.CreateBitmapSourceFromHBitmap(item.Picture.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty,
-                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                image.Source = ToBitmapSource(item.Picture);
 
                 SamplesListBox.Items.Add(image);
 
@@ -72,6 +69,8 @@ namespace MosaicGen
             {
                 for (int j = 0; j < rectangles.GetLength(0); j++)
                 {
+                    // No tiles are drawn until a sample is available.
+                    if (rectangles[j, i] == null) { continue; }
                     rectangles[j, i].Width = rectSize;
                     rectangles[j, i].Height = rectSize;
                     Canvas.SetLeft(rectangles[j, i], rectSize * j);
@@ -146,8 +145,9 @@ namespace MosaicGen
                 else
                 {
                     // The list box is rebuilt from Available in the same order, so the selected
-                    // index indexes Available directly.
-                    int pos = SamplesListBox.SelectedIndex;
+                    // index indexes Available directly. Ctrl + click in the list unselects; then
+                    // the first sample is placed.
+                    int pos = Math.Max(SamplesListBox.SelectedIndex, 0);
                     // A clone, as in StandartLoad, so rotating the cell does not turn the sample.
                     mR = (Msquare)msW.Available[pos].Clone();
 
@@ -176,8 +176,7 @@ namespace MosaicGen
             foreach (Msquare item in squareType)
             {
                 Image image = new System.Windows.Controls.Image();
-                image.Source = Imaging.CreateBitmapSourceFromHBitmap(item.Picture.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty,
-                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                image.Source = ToBitmapSource(item.Picture);
 
                 SamplesListBox.Items.Add(image);
 
@@ -187,8 +186,28 @@ namespace MosaicGen
         }
         private void RectangleFill(Rectangle r, System.Drawing.Bitmap b)
         {
-            r.Fill = new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(b.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty,
-                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()));
+            r.Fill = new ImageBrush(ToBitmapSource(b));
+        }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        /// <summary>
+        /// Copies the picture into a WPF source; the GDI handle that GetHbitmap creates is deleted
+        /// after the copy.
+        /// </summary>
+        internal static BitmapSource ToBitmapSource(System.Drawing.Bitmap b)
+        {
+            IntPtr hBitmap = b.GetHbitmap();
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,
+                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
@@ -242,8 +261,13 @@ namespace MosaicGen
         }
         private void Save()
         {
-            // Exports the canvas at its drawn bounds; with no tiles drawn the bounds have no size.
+            // Exports the canvas at its drawn bounds; with no tiles drawn there is nothing to save.
             var bounds = VisualTreeHelper.GetDescendantBounds(SquaresCanvas);
+            if (bounds.IsEmpty)
+            {
+                System.Windows.MessageBox.Show("No mosaic to save", "Warning", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
             var renderTarget = new RenderTargetBitmap((int)bounds.Width, (int)bounds.Height, 96, 96, PixelFormats.Pbgra32);
             renderTarget.Render(SquaresCanvas);
             BitmapEncoder pngImage = new PngBitmapEncoder();

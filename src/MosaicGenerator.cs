@@ -41,9 +41,9 @@ namespace MosaicGen
             {
                 for (int y = 0; y < mosaic.GetLength(1); y++)
                 {
-                    // Type 1 keeps every cell already filled and only retries cells that equal the
-                    // default square. Null cells here would throw on Equals.
-                    if (mosaic[x, y].Equals(Msquare.GetDefault()))
+                    // Type 1 keeps every cell already filled and only retries cells that are empty
+                    // or equal the default square.
+                    if (mosaic[x, y] == null || mosaic[x, y].Equals(Msquare.GetDefault()))
                     {
                         if (!Place(x, y))
                         {
@@ -57,9 +57,10 @@ namespace MosaicGen
         private bool Place(int x, int y)
         {
             toGenerate.Clear();
-            // Clones let Rotate change the candidates without turning the shared samples. The list
-            // must not be empty: the modulo below would divide by zero and throw.
+            // Clones let Rotate change the candidates without turning the shared samples.
             foreach (Msquare m in availablesquare) { this.toGenerate.Add((Msquare)m.Clone()); }
+            // With no samples nothing fits, and the caller puts the default square here.
+            if (toGenerate.Count() < 1) { return false; }
             // Random.Next() is never negative, so pos is always in range 0..Count-1.
             int pos = this.ran.Next() % toGenerate.Count();
             while (true)
@@ -149,6 +150,7 @@ namespace MosaicGen
         {
             if (type == 0)
             {
+                this.mosaic = new Msquare[mosaic.GetLength(0), mosaic.GetLength(1)];
                 this.GenAlgorythm1();
             }
             else if (type == 1)

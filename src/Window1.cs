@@ -45,7 +45,7 @@ namespace MosaicGen
             foreach (Msquare m in createdSquares)
             {
                 System.Windows.Controls.Image img = new System.Windows.Controls.Image();
-                img.Source = Imaging.CreateBitmapSourceFromHBitmap(m.Picture.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                img.Source = MosaicGeneratorMainWindow.ToBitmapSource(m.Picture);
                 SamplesListBox.Items.Add(img);
             }
             SamplesListBox.Focus();
@@ -56,12 +56,12 @@ namespace MosaicGen
 
         private void SamplesListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Clearing the items also fires this handler with no items, and the guard skips that
-            // call.
-            if (SamplesListBox.Items.Count > 0)
+            // Clearing the items, or Ctrl + click on the selected one, fires this handler with no
+            // selection, and the guard skips that call.
+            if (SamplesListBox.SelectedIndex != -1)
             {
                 Msquare actualMsquare = createdSquares[SamplesListBox.SelectedIndex];
-                PreviwPicture.Source = Imaging.CreateBitmapSourceFromHBitmap(actualMsquare.Picture.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                PreviwPicture.Source = MosaicGeneratorMainWindow.ToBitmapSource(actualMsquare.Picture);
                 PreviewDown.Text = actualMsquare.Down.ToString();
                 PreviewUp.Text = actualMsquare.Up.ToString();
                 PreviewLeft.Text = actualMsquare.Left.ToString();
@@ -78,6 +78,7 @@ namespace MosaicGen
 
         private void MyCommandSave(object sender, ExecutedRoutedEventArgs e)
         {
+            int up, down, left, right;
             // The checks run in order: no change, then no image loaded, then a bad number. Only
             // the first message that applies is shown.
             if (!changed)
@@ -88,15 +89,16 @@ namespace MosaicGen
             {
                 MessageBox.Show("LoadImage first", "Watchout", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
-            else if(!validate)
+            else if(!validate || !int.TryParse(NewUp.Text, out up) || !int.TryParse(NewDown.Text, out down)
+                || !int.TryParse(NewLeft.Text, out left) || !int.TryParse(NewRight.Text, out right))
             {
                 MessageBox.Show("Not all numbers are correct", "warning", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
             else
             {
-                // int.Parse relies on NumberValidation having set validate. The name is taken as
-                // typed.
-                newMsquare = new Msquare(newMsquare.Picture, this.NewName.Text, int.Parse(NewUp.Text), int.Parse(NewDown.Text), int.Parse(NewLeft.Text), int.Parse(NewRight.Text));
+                // The edges are parsed above, as a box may still hold focus and so be unchecked.
+                // The name is taken as typed.
+                newMsquare = new Msquare(newMsquare.Picture, this.NewName.Text, up, down, left, right);
                 if (msW.Loader.CanSave(newMsquare))
                 {
                     Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
@@ -128,7 +130,7 @@ namespace MosaicGen
                         {
                             pngEncoder.Save(fileStream);
                             File.WriteAllBytes(dlg.FileName, fileStream.ToArray());
-                            FileStream file = new FileStream(System.IO.Path.GetDirectoryName(dlg.FileName) + "\\" + System.IO.Path.GetFileNameWithoutExtension(dlg.FileName) + ".txt", FileMode.OpenOrCreate, FileAccess.Write);
+                            FileStream file = new FileStream(System.IO.Path.GetDirectoryName(dlg.FileName) + "\\" + System.IO.Path.GetFileNameWithoutExtension(dlg.FileName) + ".txt", FileMode.Create, FileAccess.Write);
                             StreamWriter writer = new StreamWriter(file);
 
                             // The .txt holds newMsquare.ToString() as the edge data for this
@@ -140,10 +142,10 @@ namespace MosaicGen
                         LoadListBox();
                         changed = false;
                     }
-                    // The reload runs whether or not the dialog was confirmed.
+                    // The reload runs whether or not the dialog was confirmed; a cancelled save
+                    // stays unsaved.
                     msW.ReloadSquares();
                     LoadListBox();
-                    changed = false;
                 }
                 else
                 {
@@ -162,21 +164,25 @@ namespace MosaicGen
                 openDlg.Filter = "Image Files(*.BMP;*.JPG;*.GIF;.*JPEG;*.TIFF;*.PNG)|*.TIFF;*.JPEG;*.BMP;*.JPG;*.GIF;*.PNG";
                 if (openDlg.ShowDialog() == true)
                 {
-                    Bitmap b = new Bitmap(openDlg.FileName);
                     try
                     {
+                        Bitmap b = new Bitmap(openDlg.FileName);
                         // Msquare.Convert throws BadImageFormatException for images it rejects,
                         // and the message below treats that as a non-square image.
                         b = Msquare.Convert(b);
                         // The name and edges are set to placeholder values here. Save rebuilds the
                         // square from the text boxes.
                         newMsquare = new Msquare(b, "NewName1", 0, 0, 0, 0);
-                        NewSquearePicture.Source = Imaging.CreateBitmapSourceFromHBitmap(b.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                        NewSquearePicture.Source = MosaicGeneratorMainWindow.ToBitmapSource(b);
                         changed = true;
                     }
                     catch (BadImageFormatException)
                     {
                         MessageBox.Show("Needs to be squared image", "warning", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    }
+                    catch (ArgumentException)
+                    {
+                        MessageBox.Show("Not a readable image", "warning", MessageBoxButton.OK, MessageBoxImage.Warning);
                     }
                 }
             }

@@ -29,15 +29,15 @@ namespace MosaicGen
             foreach (Msquare m in msW.Available)
             {
                 Image img = new Image();
-                // Each sample is converted to a WPF BitmapSource via a GDI bitmap handle so a
-                // System.Drawing picture can show in a WPF Image.
-                img.Source = Imaging.CreateBitmapSourceFromHBitmap(m.Picture.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                // Each sample is converted to a WPF BitmapSource so a System.Drawing picture can
+                // show in a WPF Image.
+                img.Source = MosaicGeneratorMainWindow.ToBitmapSource(m.Picture);
                 AvailableListbox.Items.Add(img);
             }
             foreach (Msquare m in msW.Disband)
             {
                 Image img = new Image();
-                img.Source = Imaging.CreateBitmapSourceFromHBitmap(m.Picture.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                img.Source = MosaicGeneratorMainWindow.ToBitmapSource(m.Picture);
                 DisbandListBox.Items.Add(img);
             }
         }

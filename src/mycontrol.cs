@@ -36,9 +36,9 @@ namespace MosaicGen
 
         private void NumericTexbox_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            // Dots become commas before parsing with the current culture, so "1.5" is read as in a
-            // comma-decimal culture.
-            NumericTexbox.Text = NumericTexbox.Text.Replace('.', ',');
+            // Dots become the current culture's decimal separator before parsing, so "1.5" is read
+            // as one and a half in a comma-decimal culture too.
+            NumericTexbox.Text = NumericTexbox.Text.Replace(".", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
             // An empty box resets to 0 instead of being flagged invalid.
             if (NumericTexbox.Text.Length == 0)
             {

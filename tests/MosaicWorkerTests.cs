@@ -109,6 +109,21 @@ namespace MosaicGen.Tests
         }
 
         [Fact]
+        public void AutogenerWithNoSamplesOrEmptyCellsDoesNotThrow()
+        {
+            MosaicWorker msW = new MosaicWorker(2, 1);
+            msW.MosaikGenerator(true, true);
+            Assert.Equal("default", msW[1, 0].Name);
+
+            // the grid was never filled at start, then a sample is created and Try to fill runs
+            msW.Resize(2, 1);
+            WriteSample("a", 1, 1, 1, 1);
+            msW.ReloadSquares();
+            msW.MosaikGenerator(true, false, msW.Mosaic);
+            Assert.Equal("a", msW[0, 0].Name);
+        }
+
+        [Fact]
         public void TryToFillReplacesOnlyDefaultCellsWithFittingSamples()
         {
             WriteSample("seven", 7, 7, 7, 7);
