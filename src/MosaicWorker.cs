@@ -121,9 +121,9 @@ namespace MosaicGen
             }
         }
 
-        private void SetMosaic(int width, int height, int squarePos)
+        private void SetMosaic(int x, int y, int squarePos)
         {
-            this[width, height] = squareType[squarePos];
+            this[x, y] = squareType[squarePos];
         }
         #endregion
 

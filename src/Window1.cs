@@ -114,22 +114,22 @@ namespace MosaicGen
                     // Design pro vykreslení uložené bitmapy
                     Rect bounds = VisualTreeHelper.GetDescendantBounds(NewSquearePicture);
                     // The image control is rendered at 96 dpi, the size of its visual bounds, and
-                    // encoded as BMP despite the variable name.
+                    // encoded as BMP.
                     RenderTargetBitmap bmp = new RenderTargetBitmap((int)bounds.Width, (int)bounds.Height, 96, 96, PixelFormats.Pbgra32);
                     bmp.Render(NewSquearePicture);
 
-                    BitmapEncoder pngEncoder = new BmpBitmapEncoder();
-                    pngEncoder.Frames.Add(BitmapFrame.Create(bmp));
+                    BitmapEncoder bmpEncoder = new BmpBitmapEncoder();
+                    bmpEncoder.Frames.Add(BitmapFrame.Create(bmp));
 
                     if (dlg.ShowDialog() == true)
                     {
                         // Whatever the dialog returns, the file is written to the samples folder
                         // under the sample name, next to a .txt with the same base name.
                         dlg.FileName = path + newMsquare.Name + ".bmp";
-                        using (var fileStream = new MemoryStream())
+                        using (var stream = new MemoryStream())
                         {
-                            pngEncoder.Save(fileStream);
-                            File.WriteAllBytes(dlg.FileName, fileStream.ToArray());
+                            bmpEncoder.Save(stream);
+                            File.WriteAllBytes(dlg.FileName, stream.ToArray());
                             FileStream file = new FileStream(System.IO.Path.GetDirectoryName(dlg.FileName) + "\\" + System.IO.Path.GetFileNameWithoutExtension(dlg.FileName) + ".txt", FileMode.Create, FileAccess.Write);
                             StreamWriter writer = new StreamWriter(file);
 
@@ -199,14 +199,14 @@ namespace MosaicGen
         private void NumberValidation(object sender, KeyboardFocusChangedEventArgs e)
         {
             int number;
-            TextBox changed = (TextBox)sender;
-            if (!int.TryParse(changed.Text, out number))
+            TextBox textBox = (TextBox)sender;
+            if (!int.TryParse(textBox.Text, out number))
             {
                 validate = false;
-                changed.Background = System.Windows.Media.Brushes.Red;
+                textBox.Background = System.Windows.Media.Brushes.Red;
                 // Focus stays in the box until it holds an integer. validate stays false until the
                 // next edit.
-                changed.Focus();
+                textBox.Focus();
             }
         }
 

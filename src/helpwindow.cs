@@ -22,13 +22,13 @@ namespace MosaicGen
             InitializeComponent();
             // The separator is the literal two-character text "/n". Text with no "/n" becomes a
             // single paragraph, and consecutive separators give empty paragraphs.
-            string[] sort = s.Split(new string[] { "/n" }, StringSplitOptions.None);
+            string[] paragraphs = s.Split(new string[] { "/n" }, StringSplitOptions.None);
 
             // Clears the empty block the RichTextBox starts with, so the help text begins at the
             // top.
             Helptext.Document.Blocks.Clear();
 
-            foreach (string st in sort)
+            foreach (string st in paragraphs)
             {
                 Helptext.Document.Blocks.Add(new Paragraph(new Run(st)));
             }
