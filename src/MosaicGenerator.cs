@@ -100,17 +100,13 @@ namespace MosaicGen
                 {
                     // Without fixed edges the grid wraps around. With width 5, x = 0 checks x = 4
                     // as its left neighbour, and x = 4 checks x = 0 on the right.
-                    if (this.mosaic[(x - 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y] == null) { rot = rot; }
-                    else { rot = rot && m.LefttFit(this.mosaic[(x - 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y]); }
+                    if (this.mosaic[(x - 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y] != null) { rot = rot && m.LefttFit(this.mosaic[(x - 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y]); }
 
-                    if (this.mosaic[x, (y - 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)] == null) { rot = rot; }
-                    else { rot = rot && m.UpFit(this.mosaic[x, (y - 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)]); }
+                    if (this.mosaic[x, (y - 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)] != null) { rot = rot && m.UpFit(this.mosaic[x, (y - 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)]); }
 
-                    if (this.mosaic[(x + 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y] == null) { rot = rot; }
-                    else { rot = rot && m.RightFit(this.mosaic[(x + 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y]); }
+                    if (this.mosaic[(x + 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y] != null) { rot = rot && m.RightFit(this.mosaic[(x + 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y]); }
 
-                    if (this.mosaic[x, (y + 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)] == null) { rot = rot; }
-                    else { rot = rot && m.DownFit(this.mosaic[x, (y + 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)]); }
+                    if (this.mosaic[x, (y + 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)] != null) { rot = rot && m.DownFit(this.mosaic[x, (y + 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)]); }
                 }
                 else
                 {
@@ -118,23 +114,19 @@ namespace MosaicGen
                     // sides are unconstrained.
                     if (x > 0)
                     {
-                        if (this.mosaic[(x - 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y] == null) { rot = rot; }
-                        else { rot = rot && m.LefttFit(this.mosaic[x - 1, y]); }
+                        if (this.mosaic[x - 1, y] != null) { rot = rot && m.LefttFit(this.mosaic[x - 1, y]); }
                     }
                     if (y > 0)
                     {
-                        if (this.mosaic[x, (y - 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)] == null) { rot = rot; }
-                        else { rot = rot && m.UpFit(this.mosaic[x, y - 1]); }
+                        if (this.mosaic[x, y - 1] != null) { rot = rot && m.UpFit(this.mosaic[x, y - 1]); }
                     }
                     if (x < this.mosaic.GetLength(0) - 1)
                     {
-                        if (this.mosaic[(x + 1 + mosaic.GetLength(0)) % mosaic.GetLength(0), y] == null) { rot = rot; }
-                        else { rot = rot && m.RightFit(this.mosaic[x + 1, y]); }
+                        if (this.mosaic[x + 1, y] != null) { rot = rot && m.RightFit(this.mosaic[x + 1, y]); }
                     }
                     if (y < this.mosaic.GetLength(1) - 1)
                     {
-                        if (this.mosaic[x, (y + 1 + mosaic.GetLength(1)) % mosaic.GetLength(1)] == null) { rot = rot; }
-                        else { rot = rot && m.DownFit(this.mosaic[x, y + 1]); }
+                        if (this.mosaic[x, y + 1] != null) { rot = rot && m.DownFit(this.mosaic[x, y + 1]); }
                     }
                 }
                 // Returns on the first orientation that fits. m keeps that rotation, and Place
