@@ -201,8 +201,7 @@ namespace MosaicGen
         public static Msquare GetDefault()
         {
             // All four edges are 0, so the default tile fits next to any tile.
-            Msquare msQ = new Msquare(Properties.Resources.defaultMsquare, "default", 0, 0, 0, 0);
-            return msQ;
+            return new Msquare(Properties.Resources.defaultMsquare, "default", 0, 0, 0, 0);
         }
 
     }

@@ -124,8 +124,8 @@ namespace MosaicGen
                 {
                     // Rotates the tile stored in the grid cell itself, so it changes in the model
                     // and not only on screen.
-                    mR = msW[((Tuple<int, int>)(((Rectangle)sender)).Tag).Item1
-                        , ((Tuple<int, int>)(((Rectangle)sender)).Tag).Item2];
+                    mR = msW[((Tuple<int, int>)((Rectangle)sender).Tag).Item1
+                        , ((Tuple<int, int>)((Rectangle)sender).Tag).Item2];
                     mR.Rotate(1);
                     RectangleFill((Rectangle)sender, mR.Picture);
                 }
@@ -135,11 +135,11 @@ namespace MosaicGen
                     // cell to fill.
                     mR = Msquare.GetDefault();
 
-                    msW[((Tuple<int, int>)(((Rectangle)sender)).Tag).Item1
-                        , ((Tuple<int, int>)(((Rectangle)sender)).Tag).Item2] = mR;
+                    msW[((Tuple<int, int>)((Rectangle)sender).Tag).Item1
+                        , ((Tuple<int, int>)((Rectangle)sender).Tag).Item2] = mR;
 
-                    RectangleFill(rectangles[((Tuple<int, int>)(((Rectangle)sender)).Tag).Item1,
-                       ((Tuple<int, int>)(((Rectangle)sender)).Tag).Item2], mR.Picture);
+                    RectangleFill(rectangles[((Tuple<int, int>)((Rectangle)sender).Tag).Item1,
+                       ((Tuple<int, int>)((Rectangle)sender).Tag).Item2], mR.Picture);
 
                 }
                 else
@@ -152,12 +152,12 @@ namespace MosaicGen
                     mR = (Msquare)msW.Available[pos].Clone();
 
 
-                    msW[((Tuple<int, int>)(((Rectangle)sender)).Tag).Item1
-                        , ((Tuple<int, int>)(((Rectangle)sender)).Tag).Item2] = mR;
+                    msW[((Tuple<int, int>)((Rectangle)sender).Tag).Item1
+                        , ((Tuple<int, int>)((Rectangle)sender).Tag).Item2] = mR;
 
 
-                    RectangleFill(rectangles[((Tuple<int, int>)(((Rectangle)sender)).Tag).Item1,
-                        ((Tuple<int, int>)(((Rectangle)sender)).Tag).Item2], mR.Picture);
+                    RectangleFill(rectangles[((Tuple<int, int>)((Rectangle)sender).Tag).Item1,
+                        ((Tuple<int, int>)((Rectangle)sender).Tag).Item2], mR.Picture);
                 }
                 // Marks unsaved edits so New asks before discarding them.
                 changed = true;
@@ -286,7 +286,7 @@ namespace MosaicGen
             bool? result = dialog.ShowDialog();
             // Writes only when the dialog returned true; cancel or close leaves the file and the
             // changed flag untouched.
-            if (result.GetValueOrDefault() && result.HasValue)
+            if (result == true)
                 using (var stream = new System.IO.MemoryStream())
                 {
                     pngImage.Save(stream);

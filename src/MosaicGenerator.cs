@@ -69,7 +69,7 @@ namespace MosaicGen
 
                 // A random starting rotation varies the result. TryFit then still tries all four
                 // orientations from there.
-                int rand = (ran.Next()) % 4;
+                int rand = ran.Next() % 4;
                 m.Rotate(rand);
                 if (TryFit(x, y, m))
                 {
